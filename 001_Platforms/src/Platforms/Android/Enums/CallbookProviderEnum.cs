@@ -1,0 +1,9 @@
+namespace Soltebex.HAM.DXCluster.Lite.Android
+{
+    public enum CallbookProviderEnum
+    {
+        QRZ,
+        HamQTH,
+        Unknown
+    }
+}
