@@ -67,8 +67,8 @@ namespace Soltebex.HAM.DXCluster.Lite.Android
 						}
 						BTDeviceSpinner				= FindViewById<Spinner>(Resource.Id.btdevices);
 						BTDeviceSpinner.ItemSelected += HandleSpinner_ItemSelected;
-						ArrayAdapter<string> adapter	= new ArrayAdapter <string>(this, Android.Resource.Layout.SimpleSpinnerItem, BluetoothDevices);						
-						adapter.SetDropDownViewResource (Android.Resource.Layout.SimpleSpinnerDropDownItem);
+						ArrayAdapter<string> adapter	= new ArrayAdapter <string>(this, global::Android.Resource.Layout.SimpleSpinnerItem, BluetoothDevices);						
+						adapter.SetDropDownViewResource (global::Android.Resource.Layout.SimpleSpinnerDropDownItem);
 						BTDeviceSpinner.Adapter			= adapter;
 
 						if(!string.IsNullOrWhiteSpace(AppContext.MainBTDeviceForCat)) 

@@ -26,7 +26,7 @@ namespace Soltebex.HAM.DXCluster.Lite.Android
 
         private List<DXClusterItem> ClusterItems;
 
-        private DXClusterURL.mHz theSelectedBand = DXClusterURL.mHz.NONE;
+        private DXClusterURL.mHz theSelectedBand = DXClusterURL.mHz.Unknown;
 
         private string NoBandSelectedAdapter;
 
@@ -316,7 +316,7 @@ namespace Soltebex.HAM.DXCluster.Lite.Android
         /// </summary>
         void RefreshList ()
         {
-            if (theSelectedBand == DXClusterURL.mHz.NONE) {
+            if (theSelectedBand == DXClusterURL.mHz.Unknown) {
                 // do nothing if no band was selected
                 return;
             }
@@ -340,35 +340,35 @@ namespace Soltebex.HAM.DXCluster.Lite.Android
             switch(selectedItem)
             {
             case 1:
-                return DXClusterURL.mHz.Mhz160;
+                return DXClusterURL.mHz.Freq1_8mHz;
             case 2:
-                return DXClusterURL.mHz.Mhz80;
+                return DXClusterURL.mHz.Freq3_5mHz;
             case 3:
-                return DXClusterURL.mHz.Mhz60;
+                return DXClusterURL.mHz.Freq5mHz;
             case 4:
-                return DXClusterURL.mHz.Mhz40;
+                return DXClusterURL.mHz.Freq7mHz;
             case 5:
-                return DXClusterURL.mHz.Mhz30;
+                return DXClusterURL.mHz.Freq10mHz;
             case 6:
-                return DXClusterURL.mHz.Mhz20;
+                return DXClusterURL.mHz.Freq14mHz;
             case 7:
-                return DXClusterURL.mHz.Mhz17;
+                return DXClusterURL.mHz.Freq18mHz;
             case 8:
-                return DXClusterURL.mHz.Mhz15;
+                return DXClusterURL.mHz.Freq21mHz;
             case 9:
-                return DXClusterURL.mHz.Mhz12;
+                return DXClusterURL.mHz.Freq24mHz;
             case 10:
-                return DXClusterURL.mHz.Mhz10;
+                return DXClusterURL.mHz.Freq28mHz;
             case 11:
-                return DXClusterURL.mHz.Mhz6;
+                return DXClusterURL.mHz.Freq50mHz;
             case 12:
-                return DXClusterURL.mHz.Mhz5;
+                return DXClusterURL.mHz.Freq5mHz;
             case 13:
-                return DXClusterURL.mHz.Mhz4;
+                return DXClusterURL.mHz.Freq70mHz;
             case 14:
-                return DXClusterURL.mHz.Mhz2;
+                return DXClusterURL.mHz.Freq144mHz;
             default:
-                return DXClusterURL.mHz.NONE;
+                return DXClusterURL.mHz.Unknown;
             }
         }
         #endregion Private Methods
@@ -508,85 +508,85 @@ namespace Soltebex.HAM.DXCluster.Lite.Android
                 }
             case Resource.Id.action_160:
                 {
-                    theSelectedBand = DXClusterURL.mHz.Mhz160;
+                    theSelectedBand = DXClusterURL.mHz.Freq1_8mHz;
                     ThreadPool.QueueUserWorkItem(o => PopulateSpotListView());
                     return true;
                 }
             case Resource.Id.action_80:
                 {
-                    theSelectedBand = DXClusterURL.mHz.Mhz80;
+                    theSelectedBand = DXClusterURL.mHz.Freq3_5mHz;
                     ThreadPool.QueueUserWorkItem(o => PopulateSpotListView());
                     return true;
                 }
             case Resource.Id.action_60:
                 {
-                    theSelectedBand = DXClusterURL.mHz.Mhz60;
+                    theSelectedBand = DXClusterURL.mHz.Freq5mHz;
                     ThreadPool.QueueUserWorkItem(o => PopulateSpotListView());
                     return true;
                 }
             case Resource.Id.action_40:
                 {
-                    theSelectedBand = DXClusterURL.mHz.Mhz40;
+                    theSelectedBand = DXClusterURL.mHz.Freq7mHz;
                     ThreadPool.QueueUserWorkItem(o => PopulateSpotListView());
                     return true;
                 }
             case Resource.Id.action_30:
                 {
-                    theSelectedBand = DXClusterURL.mHz.Mhz30;
+                    theSelectedBand = DXClusterURL.mHz.Freq10mHz;
                     ThreadPool.QueueUserWorkItem(o => PopulateSpotListView());
                     return true;
                 }
             case Resource.Id.action_20:
                 {
-                    theSelectedBand = DXClusterURL.mHz.Mhz20;
+                    theSelectedBand = DXClusterURL.mHz.Freq14mHz;
                     ThreadPool.QueueUserWorkItem(o => PopulateSpotListView());
                     return true;
                 }
             case Resource.Id.action_17:
                 {
-                    theSelectedBand = DXClusterURL.mHz.Mhz17;
+                    theSelectedBand = DXClusterURL.mHz.Freq18mHz;
                     ThreadPool.QueueUserWorkItem(o => PopulateSpotListView());
                     return true;
                 }
             case Resource.Id.action_15:
                 {
-                    theSelectedBand = DXClusterURL.mHz.Mhz15;
+                    theSelectedBand = DXClusterURL.mHz.Freq21mHz;
                     ThreadPool.QueueUserWorkItem(o => PopulateSpotListView());
                     return true;
                 }
             case Resource.Id.action_12:
                 {
-                    theSelectedBand = DXClusterURL.mHz.Mhz12;
+                    theSelectedBand = DXClusterURL.mHz.Freq24mHz;
                     ThreadPool.QueueUserWorkItem(o => PopulateSpotListView());
                     return true;
                 }
             case Resource.Id.action_10:
                 {
-                    theSelectedBand = DXClusterURL.mHz.Mhz10;
+                    theSelectedBand = DXClusterURL.mHz.Freq28mHz;
                     ThreadPool.QueueUserWorkItem(o => PopulateSpotListView());
                     return true;
                 }
             case Resource.Id.action_6:
                 {
-                    theSelectedBand = DXClusterURL.mHz.Mhz6;
+                    theSelectedBand = DXClusterURL.mHz.Freq50mHz;
                     ThreadPool.QueueUserWorkItem(o => PopulateSpotListView());
                     return true;
                 }
             case Resource.Id.action_5:
                 {
-                    theSelectedBand = DXClusterURL.mHz.Mhz5;
+                    theSelectedBand = DXClusterURL.mHz.Freq5mHz;
                     ThreadPool.QueueUserWorkItem(o => PopulateSpotListView());
                     return true;
                 }
             case Resource.Id.action_4:
                 {
-                    theSelectedBand = DXClusterURL.mHz.Mhz4;
+                    theSelectedBand = DXClusterURL.mHz.Freq70mHz;
                     ThreadPool.QueueUserWorkItem(o => PopulateSpotListView());
                     return true;
                 }
             case Resource.Id.action_2:
                 {
-                    theSelectedBand = DXClusterURL.mHz.Mhz2;
+                    theSelectedBand = DXClusterURL.mHz.Freq144mHz;
                     ThreadPool.QueueUserWorkItem(o => PopulateSpotListView());
                     return true;
                 }
