@@ -70,9 +70,11 @@ namespace PhoneStandIn
 		/// <summary>All event lines reported since the start.</summary>
 		public static List<string> Events { get { lock (events) return events.ToList(); } }
 
-		/// <summary>The event lines reported since the last call.</summary>
+		/// <summary>The event lines reported since the last call, once the UI thread has done its pending work.</summary>
 		public static List<string> NewEvents()
 		{
+			if (queue != null)
+				Run(() => { });
 			lock (events) { var n = events.Skip(eventsRead).ToList(); eventsRead = events.Count; return n; }
 		}
 

@@ -79,6 +79,7 @@ namespace DXClusterLite.Tests
 				Assert.Equal("UNITED NATIONS HQ", helper.FindPrefix("4U1UN").entity);
 				Assert.Null(helper.FindPrefix("4U1ITU"));
 				Assert.Equal("", helper.GetCountry("Y21ABC"));
+				Assert.Equal("", helper.GetCountry("ZZ9ZZ"));
 				Assert.Equal("Federal Republic Of Germany", helper.GetCountry("DL1ABC"));
 				Assert.Equal("United States", helper.GetCountry("K1ABC"));
 				Assert.Equal("DL1ABC", helper.GetMainCallsignPart("EA8/DL1ABC"));

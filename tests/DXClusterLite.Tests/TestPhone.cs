@@ -13,10 +13,11 @@ namespace DXClusterLite.Tests
 	{
 		internal static readonly string SpotsFile = Path.Combine(Directory.CreateTempSubdirectory().FullName, "spots.txt");
 		internal static ClusterServer Server;
+		internal static string DataFolder;
 
 		static TestPhone()
 		{
-			File.Copy(Path.Combine(AppContext.BaseDirectory, "spots.txt"), SpotsFile);
+			ResetSpots();
 			Server = new ClusterServer(SpotsFile, 0);
 			Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + Server.Port);
 		}
@@ -24,7 +25,9 @@ namespace DXClusterLite.Tests
 		/// <summary>Starts the app with the phone's data in a new folder, or in the one given (a restart).</summary>
 		internal static string Start(string dataFolder = null)
 		{
-			Environment.SetEnvironmentVariable("PHONE_DATA", dataFolder ?? Directory.CreateTempSubdirectory().FullName);
+			Phone.Quit();
+			DataFolder = dataFolder ?? Directory.CreateTempSubdirectory().FullName;
+			Environment.SetEnvironmentVariable("PHONE_DATA", DataFolder);
 			Phone.Start(typeof(Soltebex.HAM.DXCluster.Lite.Android.MainActivity).Assembly);
 			Phone.NewEvents();
 			return Phone.Screen();
@@ -39,6 +42,11 @@ namespace DXClusterLite.Tests
 			tap();
 			return Phone.WaitFor(until);
 		}
+
+		/// <summary>Adds a spot to the websites' spots file; ResetSpots takes the sample back.</summary>
+		internal static void AddSpot(string spot) => File.AppendAllLines(SpotsFile, new[] { spot });
+
+		internal static void ResetSpots() => File.Copy(Path.Combine(AppContext.BaseDirectory, "spots.txt"), SpotsFile, true);
 
 		/// <summary>Makes the cluster websites unreachable while the action runs.</summary>
 		internal static void Unreachable(Action action)
