@@ -90,7 +90,7 @@ namespace Android.App
 			if (intent.Action == Intent.ActionView)
 				Phone.Report("[browser] " + intent.Data);
 			else
-				Phone.Post(() => Phone.Launch(intent.Component, this));
+				Phone.Post(() => Phone.Launch(intent.Component));
 		}
 
 		public void Finish() => Phone.Post(() => { if (Phone.Stack.Contains(this)) Phone.Close(this); });

@@ -47,7 +47,7 @@ namespace PhoneStandIn
 			var q = queue;
 			uiThread = new Thread(() => { foreach (var a in q.GetConsumingEnumerable()) a(); }) { IsBackground = true, Name = "UI" };
 			uiThread.Start();
-			Post(() => Launch(launcher, null));
+			Post(() => Launch(launcher));
 			Settle();
 		}
 
@@ -66,9 +66,6 @@ namespace PhoneStandIn
 		{
 			lock (events) events.Add(line);
 		}
-
-		/// <summary>All event lines reported since the start.</summary>
-		public static List<string> Events { get { lock (events) return events.ToList(); } }
 
 		/// <summary>The event lines reported since the last call, once the UI thread has done its pending work.</summary>
 		public static List<string> NewEvents()
@@ -130,7 +127,7 @@ namespace PhoneStandIn
 			return now;
 		}
 
-		internal static void Launch(Type type, Activity from)
+		internal static void Launch(Type type)
 		{
 			var activity = (Activity)Activator.CreateInstance(type);
 			Activity below = Top;
