@@ -73,7 +73,7 @@ namespace DXClusterLite.Tests
 			Assert.Contains("dxClusterList[0]: No band selected or no connection", Phone.Screen());
 		}
 
-		static object Main(string member, params object[] args)
+		static object MainActivity(string member, params object[] args)
 		{
 			var flags = BindingFlags.Instance | BindingFlags.NonPublic;
 			var main = Phone.Top;
@@ -86,11 +86,11 @@ namespace DXClusterLite.Tests
 			TestPhone.Start();
 			Settings("useAutorefresh");
 			TestPhone.Band("action_20");
-			var timer = (System.Timers.Timer)Main("refreshTimer");
+			var timer = (System.Timers.Timer)MainActivity("refreshTimer");
 			Assert.Equal((300000.0, true), (timer.Interval, timer.Enabled));
 
 			TestPhone.AddSpot("1425 DL1ABC 14100.0 K9XYZ RTTY");
-			Assert.Contains("K9XYZ", TestPhone.Tap(() => Main("HandleRefreshTimerElapsed", timer, null), s => s.Contains("K9XYZ")));
+			Assert.Contains("K9XYZ", TestPhone.Tap(() => MainActivity("HandleRefreshTimerElapsed", timer, null), s => s.Contains("K9XYZ")));
 
 			TestPhone.AddSpot("1426 DL1ABC 14101.0 VK2XYZ RTTY");
 			Phone.Top.GetType().GetField("lastRefreshTime", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(Phone.Top, DateTime.Now.AddMinutes(-5));
@@ -105,7 +105,7 @@ namespace DXClusterLite.Tests
 			string screen = TestPhone.Band("action_20");
 			TestPhone.AddSpot("1425 DL1ABC 14100.0 K9XYZ RTTY");
 
-			Main("HandleRefreshTimerElapsed", Main("refreshTimer"), null);
+			MainActivity("HandleRefreshTimerElapsed", MainActivity("refreshTimer"), null);
 			Assert.Equal(screen, Phone.Settle());
 		}
 
