@@ -99,7 +99,7 @@ namespace PhoneStandIn
 
 		public static void Run(Action a) => Run(() => { a(); return 0; });
 
-		/// <summary>Waits until the screen has not changed for half a second (at most ten seconds).</summary>
+		/// <summary>Waits until two looks at the screen a quarter second apart agree (at most ten seconds).</summary>
 		public static string Settle()
 		{
 			string last = null;

@@ -7,23 +7,16 @@ namespace DXClusterLite.Tests
 {
 	public class CatTests
 	{
-		static void Settings(params string[] clicks)
-		{
-			Phone.ChooseMenu("menu_settings");
-			foreach (var click in clicks)
-				Phone.Click(click);
-		}
-
 		[Fact]
 		public void SettingsSurviveARestart()
 		{
 			TestPhone.Start();
-			Settings("useClusterProvider2", "useAutorefresh", "useCatInterface");
+			TestPhone.Settings("useClusterProvider2", "useAutorefresh", "useCatInterface");
 			Phone.Select("btdevices", 1);
 			Assert.Equal(new List<string> { "[toast] Make sure the CAT settings on the FT-8x7 are ok and restart the app" }, Phone.NewEvents());
 
 			TestPhone.Start(TestPhone.DataFolder);
-			Settings();
+			TestPhone.Settings();
 			string screen = Phone.Screen();
 			foreach (var shown in new[] { "useClusterProvider1: [ ]", "useClusterProvider2: [x]", "useAutorefresh: [x]", "useCatInterface: [x]", "btdevices: *FT-817ND*\n" })
 				Assert.Contains(shown, screen);
@@ -33,7 +26,7 @@ namespace DXClusterLite.Tests
 		public void TheCatCheckBoxShowsAndHidesTheDeviceChoice()
 		{
 			TestPhone.Start();
-			Settings();
+			TestPhone.Settings();
 			Assert.DoesNotContain("btdevices", Phone.Screen());
 
 			Phone.Click("useCatInterface");
@@ -49,7 +42,7 @@ namespace DXClusterLite.Tests
 		public void JumpToFrequencyTunesTheRadioUntilCatIsClosed()
 		{
 			TestPhone.Start();
-			Settings("useCatInterface");
+			TestPhone.Settings("useCatInterface");
 			Phone.Select("btdevices", 1);
 			Phone.Up();
 			TestPhone.Band("action_40");
@@ -72,7 +65,7 @@ namespace DXClusterLite.Tests
 		public void JumpToFrequencyNeedsADeviceAndBluetooth()
 		{
 			TestPhone.Start();
-			Settings("useCatInterface");
+			TestPhone.Settings("useCatInterface");
 			Phone.Up();
 			TestPhone.Band("action_20");
 			Phone.NewEvents();
@@ -80,7 +73,7 @@ namespace DXClusterLite.Tests
 			Phone.ChooseContext("jump_to_frequency");
 			Assert.Equal(new List<string> { "[toast] Choose a bluetooth device in the settings page" }, Phone.NewEvents());
 
-			Settings();
+			TestPhone.Settings();
 			Phone.Select("btdevices", 1);
 			Phone.Up();
 			Phone.NewEvents();

@@ -10,13 +10,6 @@ namespace DXClusterLite.Tests
 	{
 		public void Dispose() => TestPhone.ResetSpots();
 
-		static void Settings(string click)
-		{
-			Phone.ChooseMenu("menu_settings");
-			Phone.Click(click);
-			Phone.Up();
-		}
-
 		[Fact]
 		public void WebsiteOneListsTheBandsSpotsNewestFirst()
 		{
@@ -33,7 +26,8 @@ namespace DXClusterLite.Tests
 		public void WebsiteTwoListsTheBandsSpots()
 		{
 			TestPhone.Start();
-			Settings("useClusterProvider2");
+			TestPhone.Settings("useClusterProvider2");
+			Phone.Up();
 			string screen = TestPhone.Band("action_40");
 
 			Assert.Contains("dxClusterList[0]: VU2ABC | India | 7005.0 | 14:20Z | CW weak | OH2ABC", screen);
@@ -84,7 +78,8 @@ namespace DXClusterLite.Tests
 		public void AutorefreshReloadsEveryFiveMinutesAndOnResume()
 		{
 			TestPhone.Start();
-			Settings("useAutorefresh");
+			TestPhone.Settings("useAutorefresh");
+			Phone.Up();
 			TestPhone.Band("action_20");
 			var timer = (System.Timers.Timer)MainActivity("refreshTimer");
 			Assert.Equal((300000.0, true), (timer.Interval, timer.Enabled));

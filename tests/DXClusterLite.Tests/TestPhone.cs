@@ -33,6 +33,14 @@ namespace DXClusterLite.Tests
 			return Phone.Screen();
 		}
 
+		/// <summary>Opens Settings and taps the views named.</summary>
+		internal static void Settings(params string[] clicks)
+		{
+			Phone.ChooseMenu("menu_settings");
+			foreach (var click in clicks)
+				Phone.Click(click);
+		}
+
 		/// <summary>Chooses a band in the options menu of a new start and waits for its list.</summary>
 		internal static string Band(string band) => Tap(() => Phone.ChooseMenu(band), s => s.Contains("Last Refresh"));
 
