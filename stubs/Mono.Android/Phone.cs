@@ -33,6 +33,8 @@ namespace PhoneStandIn
 		/// <summary>The phone's data folder (shared preferences): PHONE_DATA, else phone-data beside the binaries.</summary>
 		public static string DataFolder => Environment.GetEnvironmentVariable("PHONE_DATA") is string d && d != "" ? d : Path.Combine(AppContext.BaseDirectory, "phone-data");
 
+		internal static bool OnUiThread => Thread.CurrentThread == uiThread;
+
 		public static Activity Top { get { lock (Stack) return Stack.LastOrDefault(); } }
 
 		/// <summary>Starts the app: its MainLauncher activity, as the launcher does.</summary>

@@ -16,7 +16,9 @@ namespace Android.Widget
 	{
 		string text;
 
-		public static Toast MakeText(Context context, string text, ToastLength duration) => new Toast { text = text };
+		/// <summary>As on Android, a toast needs the UI thread's looper: another thread throws.</summary>
+		public static Toast MakeText(Context context, string text, ToastLength duration) =>
+			Phone.OnUiThread ? new Toast { text = text } : throw new InvalidOperationException("Can't toast on a thread that has not called Looper.prepare()");
 
 		public void Show() => Phone.Report("[toast] " + text);
 	}
