@@ -71,7 +71,7 @@ namespace Soltebex.HAM.DXCluster.Lite.Android
 								}
 						}
 
-						FindViewById<TextView>(Resource.Id.value_spot_country).Text			= _spotterCountry		= AppContext.MainCallsignHelper.GetCountry (dxClusterItem.Spotter);
+						FindViewById<TextView>(Resource.Id.value_spot_country).Text			= _spotterCountry		= AppContext.MainCallsignHelper?.GetCountry (dxClusterItem.Spotter);
 						if (AppContext.MainCallsignHelper!=null)
 						{
 							 prefix = AppContext.MainCallsignHelper.FindPrefix(dxClusterItem.Spotter);

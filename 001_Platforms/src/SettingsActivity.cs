@@ -27,6 +27,7 @@ namespace Soltebex.HAM.DXCluster.Lite.Android
 				private Spinner BTDeviceSpinner;
 				private TextView DisclaimerLabel;
 				private Button soltebexButton;
+				private static readonly string[] NoDeviceEntries	= { "Select a Bluetooth device", "No Bluetooth adapter found", "Bluetooth adapter not enabled" };
 				#endregion
 
 				protected override void OnCreate (Bundle bundle)
@@ -61,7 +62,7 @@ namespace Soltebex.HAM.DXCluster.Lite.Android
 						{		
 							if (string.IsNullOrWhiteSpace(AppContext.MainBTDeviceForCat))
 							{
-								BluetoothDevices.Add("Select a Bluetooth device");
+								BluetoothDevices.Add(NoDeviceEntries[0]);
 							}
 							BluetoothDevices.AddRange(DevicesForCat);
 						}
@@ -101,7 +102,7 @@ namespace Soltebex.HAM.DXCluster.Lite.Android
 							return;
 						}
 						string btdevice		= ((Spinner)sender).GetItemAtPosition(e.Position).ToString();
-						if (btdevice==AppContext.MainBTDeviceForCat)
+						if (btdevice==AppContext.MainBTDeviceForCat || Array.IndexOf(NoDeviceEntries, btdevice)>=0)
 						{
 							return;
 						}

@@ -74,6 +74,12 @@ namespace DXClusterLite.Tests
 			Assert.Equal(new List<string> { "[toast] Choose a bluetooth device in the settings page" }, Phone.NewEvents());
 
 			TestPhone.Settings();
+			Phone.Up();
+			Phone.Item(0);
+			Phone.ChooseContext("jump_to_frequency");
+			Assert.Equal(new List<string> { "[toast] Choose a bluetooth device in the settings page" }, Phone.NewEvents());
+
+			TestPhone.Settings();
 			Phone.Select("btdevices", 1);
 			Phone.Up();
 			Phone.NewEvents();
@@ -81,6 +87,13 @@ namespace DXClusterLite.Tests
 			Phone.Item(0);
 			Phone.ChooseContext("jump_to_frequency");
 			Assert.Equal(new List<string> { "[vibrate] 100 ms", "[toast] Cannot connect to FT-8x7, make sure the CAT settings are ok" }, Phone.NewEvents());
+
+			TestPhone.Settings();
+			Phone.Up();
+			Phone.Bluetooth = true;
+			Phone.Item(0);
+			Phone.ChooseContext("jump_to_frequency");
+			Assert.Contains("[FT-817ND] frequency set to 14.013.50 MHz", Phone.NewEvents());
 		}
 
 		[Fact]

@@ -91,6 +91,11 @@ namespace DXClusterLite.Tests
 			Phone.Top.GetType().GetField("lastRefreshTime", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(Phone.Top, DateTime.Now.AddMinutes(-5));
 			Phone.ChooseMenu("menu_about");
 			Assert.Contains("VK2XYZ", TestPhone.Tap(Phone.Up, s => s.Contains("VK2XYZ")));
+
+			Phone.Network = false;
+			MainActivity("HandleRefreshTimerElapsed", timer, null);
+			Assert.Equal(new List<string> { "[toast] An internet connection is necessary to show the info" }, Phone.NewEvents());
+			Assert.Contains("dxClusterList[0]: No band selected or no connection", Phone.Screen());
 		}
 
 		[Fact]
@@ -115,6 +120,16 @@ namespace DXClusterLite.Tests
 				"value_dx_callsign: ZL1ABC", "value_dx_country: New Zealand", "value_dx_continent: Oceania", "value_dx_zones: 32, 60", "value_dx_state: 170",
 				"value_spot_callsign: W1AW", "value_spot_country: United States", "value_spot_continent: North America", "value_spot_zones: 5, 8", "value_spot_state: 291",
 				"value_time: 1414Z", "value_frequency: 14230.0", "comments: -", "soltebexButton: www.example-radio.example"), Phone.Screen());
+
+			Phone.Up();
+			var helper = Soltebex.HAM.DXCluster.Lite.Android.AppContext.MainCallsignHelper;
+			Soltebex.HAM.DXCluster.Lite.Android.AppContext.MainCallsignHelper = null;
+			try
+			{
+				Phone.Item(1);
+				Assert.Contains("value_spot_callsign: W1AW\nvalue_spot_country: \nvalue_spot_continent: \n", Phone.Screen());
+			}
+			finally { Soltebex.HAM.DXCluster.Lite.Android.AppContext.MainCallsignHelper = helper; }
 		}
 
 		[Fact]

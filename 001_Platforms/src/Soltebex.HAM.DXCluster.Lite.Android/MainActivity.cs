@@ -217,6 +217,7 @@ namespace Soltebex.HAM.DXCluster.Lite.Android
                 {
                     // when exception or no data was received, restart the timer
                     SetRefreshTimer();
+                    this.RunOnUiThread(() => SetMessageInListview(ShowErrorAdapter));
                     return;
                 }
             }
@@ -323,10 +324,13 @@ namespace Soltebex.HAM.DXCluster.Lite.Android
 
             // check internet connection
             if (!Helper.CheckReachability (this.BaseContext)) {
-                // alert the user if no internet connection
-                SetMessageInListview (NoBandSelectedAdapter);
+                // alert the user if no internet connection (the timer calls this from another thread)
+                this.RunOnUiThread(() =>
+                {
+                    SetMessageInListview (NoBandSelectedAdapter);
 
-                Toast.MakeText (this, AppContext.NoInternetConnectionLong, ToastLength.Long).Show ();
+                    Toast.MakeText (this, AppContext.NoInternetConnectionLong, ToastLength.Long).Show ();
+                });
                 return;
             }
 
