@@ -97,12 +97,14 @@ namespace DXClusterLite.Tests
 		}
 
 		[Fact]
-		public void TheRadioTellsItsMode()
+		public void TheRadioTellsItsFrequencyAndMode()
 		{
 			Phone.Bluetooth = true;
 			var rig = new FT817nd("FT-817ND");
+			rig.SetFrequencyOnRig("7012.5");
 
-			Assert.Equal(FT817nd.ModeEnum.USB, rig.GetFrequencyAndModeOnRig().Mode);
+			var info = rig.GetFrequencyAndModeOnRig();
+			Assert.Equal(("7012.50", FT817nd.ModeEnum.USB), (info.Frequency, info.Mode));
 			rig.CloseSerialPort();
 		}
 	}

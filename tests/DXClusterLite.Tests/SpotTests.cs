@@ -28,11 +28,13 @@ namespace DXClusterLite.Tests
 			TestPhone.Start();
 			TestPhone.Settings("useClusterProvider2");
 			Phone.Up();
+			TestPhone.AddSpot("1300 DL1ABC 7001.0 ZZ9ZZ CW");
 			string screen = TestPhone.Band("action_40");
 
 			Assert.Contains("dxClusterList[0]: VU2ABC | India | 7005.0 | 14:20Z | CW weak | OH2ABC", screen);
 			Assert.Contains("dxClusterList[4]: K1ABC | United States | 7012.5 | 14:03Z | CW 579 | PA3ABC", screen);
-			Assert.DoesNotContain("dxClusterList[5]", screen);
+			Assert.Contains("dxClusterList[5]: ZZ9ZZ | 7001.0 | 13:00Z | CW | DL1ABC", screen);
+			Assert.DoesNotContain("dxClusterList[6]", screen);
 		}
 
 		[Fact]

@@ -245,6 +245,8 @@ namespace Soltebex.DXCluster.Common
 
                     byte[] response = new byte[5];
                     btSocket.InputStream.Read(response, 0, 5);
+                    //the first 4 bytes are the frequency in BCD, in 10 Hz: 01 42 00 00 is 014200.00 kHz
+                    freqInfo.Frequency = Convert.ToDecimal(BitConverter.ToString(response, 0, 4).Replace("-", "").Insert(6, ","), new CultureInfo("nl-NL")).ToString(CultureInfo.InvariantCulture);
                     int mode = (int)response[4];
                     freqInfo.Mode = mode.ToFT817ndMode();
                     return freqInfo;

@@ -251,7 +251,7 @@ namespace Soltebex.HAM.DXCluster.Lite.Library.Common
                     {
                         String[] splitter = theLine.Split('^');
 
-                        if (splitter.GetUpperBound(0) > 0)
+                        if (splitter.GetUpperBound(0) > 3)
                         {
                             DXClusterItem retItem = new DXClusterItem
                             {
@@ -309,8 +309,8 @@ namespace Soltebex.HAM.DXCluster.Lite.Library.Common
 
                                 if (!string.IsNullOrEmpty(theLine))
                                 {
-                                    ///replace the &nbsp; from the cluster site in
-                                    theLine = HtmlEntity.DeEntitize(theLine);
+                                    ///replace the &nbsp; from the cluster site in, and pad a line cut short (no country, or the trimmed last line) to the fixed columns
+                                    theLine = HtmlEntity.DeEntitize(theLine).PadRight(85);
 
                                     DXClusterItem dxclusterItem = new DXClusterItem();
 
