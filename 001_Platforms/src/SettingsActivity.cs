@@ -27,7 +27,7 @@ namespace Soltebex.HAM.DXCluster.Lite.Android
 				private Spinner BTDeviceSpinner;
 				private TextView DisclaimerLabel;
 				private Button soltebexButton;
-				private static readonly string[] NoDeviceEntries	= { "Select a Bluetooth device", "No Bluetooth adapter found", "Bluetooth adapter not enabled" };
+				private static readonly string[] NoDeviceEntries	= { "Select a Bluetooth device", FT817nd.NoBluetoothAdapterFound, FT817nd.BluetoothAdapterNotEnabled };
 				#endregion
 
 				protected override void OnCreate (Bundle bundle)

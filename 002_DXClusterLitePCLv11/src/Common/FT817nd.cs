@@ -47,6 +47,12 @@ namespace Soltebex.DXCluster.Common
         /// </summary>
         public static string LastBandUsed { get; set; }
 
+        /// <summary>
+        /// the entries GetAllBluetoothDevices returns instead of devices when the adapter can't be used
+        /// </summary>
+        public const string NoBluetoothAdapterFound = "No Bluetooth adapter found";
+        public const string BluetoothAdapterNotEnabled = "Bluetooth adapter not enabled";
+
         private bool PortIsOpen { get; set; }
 
         public FT817nd(string serialPortInUse)
@@ -105,7 +111,7 @@ namespace Soltebex.DXCluster.Common
             {
                 System.Console.WriteLine("No Bluetooth adapter found");
                 var paireds = new List<string>();
-                paireds.Add("No Bluetooth adapter found");
+                paireds.Add(NoBluetoothAdapterFound);
                 return paireds;
             }
 
@@ -113,7 +119,7 @@ namespace Soltebex.DXCluster.Common
             {
                 System.Console.WriteLine("Bluetooth adapter not enabled");
                 var paireds = new List<string>();
-                paireds.Add("Bluetooth adapter not enabled");
+                paireds.Add(BluetoothAdapterNotEnabled);
                 return paireds;
             }
 
