@@ -96,7 +96,7 @@ namespace DXClusterLite.Tests
 		[Fact]
 		public void TheCsvListSkipsCommentsAndLinesWithoutFields()
 		{
-			var items = new DXCluster().BuildDXCluserItemList(new List<string> { "# call^freq^time^spotter^comment", "", "no spots today", "K2ABC^7010.0^1400Z", "K1ABC^7012.5^1403Z^PA3ABC^CW 579" });
+			var items = new DXCluster().BuildDXClusterItemList(new List<string> { "# call^freq^time^spotter^comment", "", "no spots today", "K2ABC^7010.0^1400Z", "K1ABC^7012.5^1403Z^PA3ABC^CW 579" });
 
 			var item = Assert.Single(items);
 			Assert.Equal(("K1ABC", "7012.5", "1403Z", "PA3ABC", "CW 579"), (item.DXCallSign, item.Frequency, item.UTCstr, item.Spotter, item.Comments));

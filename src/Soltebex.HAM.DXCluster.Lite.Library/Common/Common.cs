@@ -43,7 +43,7 @@ namespace Soltebex.HAM.DXCluster.Lite.Library.Common
         /// Writes an error record to the application
         /// </summary>
         /// <param name="error">The error, or message.</param>
-        public static void WriteWindowsSetting(string error)
+        public static void LogError(string error)
         {
             if (error == null)
             {
@@ -94,11 +94,11 @@ namespace Soltebex.HAM.DXCluster.Lite.Library.Common
 
         public static bool CheckReachability(Context theContext)
         {
-            NetworkInfo theConMan = ((ConnectivityManager)theContext.GetSystemService(Context.ConnectivityService)).ActiveNetworkInfo;
+            NetworkInfo theNetworkInfo = ((ConnectivityManager)theContext.GetSystemService(Context.ConnectivityService)).ActiveNetworkInfo;
 
             ///Reachability checks for connection to internet - a thing that is neccesary when loading
             ///web resources
-            if (theConMan != null && theConMan.IsConnected)
+            if (theNetworkInfo != null && theNetworkInfo.IsConnected)
             {
                 return true;
             }
@@ -122,8 +122,8 @@ namespace Soltebex.HAM.DXCluster.Lite.Library.Common
                     case DXClusterProviderEnum.Web1:
                     case DXClusterProviderEnum.Custom: //just to make sure - this is a thing right now. Might change in the future
 
-                        List<string> aTest = cluster.GetDXClusterCSV(theBand);
-                        dxClusterItemList = cluster.BuildDXCluserItemList(aTest);
+                        List<string> theCSVFile = cluster.GetDXClusterCSV(theBand);
+                        dxClusterItemList = cluster.BuildDXClusterItemList(theCSVFile);
                         if (dxClusterItemList == null || dxClusterItemList.Count == 0)
                         {
                             Console.WriteLine(string.Format("{0} - the HRD site CSV didnt return anything", DateTime.Now.ToShortTimeString()));
@@ -239,7 +239,7 @@ namespace Soltebex.HAM.DXCluster.Lite.Library.Common
         ///
         ///<param name="theDXClusterCSVFile">The list containing CSV data</param>
         ///</summary>
-        public List<DXClusterItem> BuildDXCluserItemList(List<string> theDXClusterCSVFile)
+        public List<DXClusterItem> BuildDXClusterItemList(List<string> theDXClusterCSVFile)
         {
             List<DXClusterItem> theItems = new List<DXClusterItem>();
 
@@ -296,16 +296,16 @@ namespace Soltebex.HAM.DXCluster.Lite.Library.Common
                     if (web.StatusCode == HttpStatusCode.OK)
                     {
                         ///content of the <pre> tag where the dxcluster is stored
-                        HtmlNode preschteckerno = document.DocumentNode.SelectSingleNode("//pre");
+                        HtmlNode preNode = document.DocumentNode.SelectSingleNode("//pre");
 
-                        if (preschteckerno != null)
+                        if (preNode != null)
                         {
                             ///each line contains the cluster string
-                            string[] linear = preschteckerno.InnerText.Trim().Split(new string[] { System.Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries);
+                            string[] lines = preNode.InnerText.Trim().Split(new string[] { System.Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries);
                             
-                            for (int i = 0; i < 50 && i < linear.Length; i++)
+                            for (int i = 0; i < 50 && i < lines.Length; i++)
                             {
-                                string theLine = linear[i];
+                                string theLine = lines[i];
 
                                 if (!string.IsNullOrEmpty(theLine))
                                 {
@@ -332,7 +332,7 @@ namespace Soltebex.HAM.DXCluster.Lite.Library.Common
             }
             catch (WebException webex)
             {
-                Helper.WriteWindowsSetting("Error in BuildDXSummitClusterItemList " + webex.Message);
+                Helper.LogError("Error in BuildDXSummitClusterItemList " + webex.Message);
             }
             return retVal;
         }

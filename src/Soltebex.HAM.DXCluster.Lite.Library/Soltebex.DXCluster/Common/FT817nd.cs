@@ -125,7 +125,7 @@ namespace Soltebex.DXCluster.Common
 
             btAdapter.CancelDiscovery();
 
-            var devices = btAdapter.BondedDevices.Select(bd => (string)bd.Name).OrderBy(x => x);
+            var devices = btAdapter.BondedDevices.Select(bd => bd.Name).OrderBy(x => x);
             var ret = devices.ToList<string>();
 
             CloseSerialPort();
@@ -253,7 +253,7 @@ namespace Soltebex.DXCluster.Common
                     btSocket.InputStream.Read(response, 0, 5);
                     //the first 4 bytes are the frequency in BCD, in 10 Hz: 01 42 00 00 is 014200.00 kHz
                     freqInfo.Frequency = Convert.ToDecimal(BitConverter.ToString(response, 0, 4).Replace("-", "").Insert(6, ","), new CultureInfo("nl-NL")).ToString(CultureInfo.InvariantCulture);
-                    int mode = (int)response[4];
+                    int mode = response[4];
                     freqInfo.Mode = mode.ToFT817ndMode();
                     return freqInfo;
                 }
