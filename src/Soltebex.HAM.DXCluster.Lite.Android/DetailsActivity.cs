@@ -132,8 +132,8 @@ namespace Soltebex.HAM.DXCluster.Lite.Android
 								{
 									AppContext.MainWebViewUrl			= string.Format(AppContext.GoogleMapsLatLonUrl, _spotterLat, _spotterLon, _spotterCountry);
 								}                
-								var activity2		= new Intent(this, typeof(WebViewActivity));
-								StartActivity(activity2);				    
+								var intent		= new Intent(this, typeof(WebViewActivity));
+								StartActivity(intent);				    
         }
 				private void HandleDXCountryClick(object sender, EventArgs e)
         {				 
@@ -145,8 +145,8 @@ namespace Soltebex.HAM.DXCluster.Lite.Android
 								{					
 									AppContext.MainWebViewUrl			= string.Format(AppContext.GoogleMapsLatLonUrl, _dxLat, _dxLon, _dxCountry);
 								}                
-								var activity2		= new Intent(this, typeof(WebViewActivity));
-								StartActivity(activity2);				    
+								var intent		= new Intent(this, typeof(WebViewActivity));
+								StartActivity(intent);				    
         }
         private void HandleSpotCallsignClick(object sender, EventArgs e)
         {              
@@ -158,8 +158,8 @@ namespace Soltebex.HAM.DXCluster.Lite.Android
 								{									
 									AppContext.MainWebViewUrl		= string.Format(AppContext.QRZWebsite, _spotterCallsign);		
 								}
-                var activity2			= new Intent(this, typeof(WebViewActivity));
-                StartActivity(activity2);
+                var intent			= new Intent(this, typeof(WebViewActivity));
+                StartActivity(intent);
         }
 
         private void HandleDXCallsignClick(object sender, EventArgs e)
@@ -172,8 +172,8 @@ namespace Soltebex.HAM.DXCluster.Lite.Android
 								{									
 									AppContext.MainWebViewUrl		= string.Format(AppContext.QRZWebsite, _dxCallsign);		
 								}
-                var activity2			= new Intent(this, typeof(WebViewActivity));
-                StartActivity(activity2);
+                var intent			= new Intent(this, typeof(WebViewActivity));
+                StartActivity(intent);
         }
 				private void CreateBannerAd()
 				{

@@ -113,10 +113,9 @@ namespace Soltebex.HAM.DXCluster.Lite.Android
 
         void SetMessageInListview(string theMessage)
         {
-            MainActivity theActivity = this;
             List<DXClusterItem> theItems = new List<DXClusterItem>();
             theItems.Add(new DXClusterItem() { Comments = theMessage });
-            DXClusterItemsAdapter theClusterAdapter = new DXClusterItemsAdapter(theActivity, theItems);
+            DXClusterItemsAdapter theClusterAdapter = new DXClusterItemsAdapter(this, theItems);
             this.theSpotListView.Adapter = theClusterAdapter;
         }
 

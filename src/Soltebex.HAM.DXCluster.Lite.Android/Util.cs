@@ -9,7 +9,7 @@ namespace Soltebex.HAM.DXCluster.Lite.Android
         #pragma warning disable CA1422
         public static ISpanned FromHtml(string html)
         {
-            if ((int)Build.VERSION.SdkInt >= 24)
+            if (Build.VERSION.SdkInt >= BuildVersionCodes.N)
                 return Html.FromHtml(html, FromHtmlOptions.ModeLegacy);
             else
                 return Html.FromHtml(html);

@@ -58,7 +58,7 @@ namespace Android.OS
 {
 	public class Bundle { }
 
-	public enum BuildVersionCodes { P = 28 }
+	public enum BuildVersionCodes { N = 24, P = 28 }
 
 	public static class Build
 	{
