@@ -15,15 +15,15 @@ namespace Soltebex.DXCluster.Common
         {
             switch (mode)
             {
-                case FT817nd.DefineConstants.CAT_MODE_LSB: return FT817nd.ModeEnum.LSB;
-                case FT817nd.DefineConstants.CAT_MODE_USB: return FT817nd.ModeEnum.USB;
-                case FT817nd.DefineConstants.CAT_MODE_CW:  return FT817nd.ModeEnum.CW;
-                case FT817nd.DefineConstants.CAT_MODE_CWR: return FT817nd.ModeEnum.CWR;
-                case FT817nd.DefineConstants.CAT_MODE_AM:  return FT817nd.ModeEnum.AM;
-                case FT817nd.DefineConstants.CAT_MODE_FM:  return FT817nd.ModeEnum.FM;
-                case FT817nd.DefineConstants.CAT_MODE_DIG: return FT817nd.ModeEnum.DIG;
-                case FT817nd.DefineConstants.CAT_MODE_PKT: return FT817nd.ModeEnum.PKT;
-                default:                                   return FT817nd.ModeEnum.Unknown;
+                case FT817nd.CatConstants.CAT_MODE_LSB: return FT817nd.ModeEnum.LSB;
+                case FT817nd.CatConstants.CAT_MODE_USB: return FT817nd.ModeEnum.USB;
+                case FT817nd.CatConstants.CAT_MODE_CW:  return FT817nd.ModeEnum.CW;
+                case FT817nd.CatConstants.CAT_MODE_CWR: return FT817nd.ModeEnum.CWR;
+                case FT817nd.CatConstants.CAT_MODE_AM:  return FT817nd.ModeEnum.AM;
+                case FT817nd.CatConstants.CAT_MODE_FM:  return FT817nd.ModeEnum.FM;
+                case FT817nd.CatConstants.CAT_MODE_DIG: return FT817nd.ModeEnum.DIG;
+                case FT817nd.CatConstants.CAT_MODE_PKT: return FT817nd.ModeEnum.PKT;
+                default:                                return FT817nd.ModeEnum.Unknown;
             }
         }
     }
@@ -86,7 +86,7 @@ namespace Soltebex.DXCluster.Common
                                                                                           Char.ConvertFromUtf32(Convert.ToInt32("0x" + freqs[2].ToString() + freqs[3], 16)),
                                                                                           Char.ConvertFromUtf32(Convert.ToInt32("0x" + freqs[4].ToString() + freqs[5], 16)),
                                                                                           Char.ConvertFromUtf32(Convert.ToInt32("0x" + freqs[7].ToString() + freqs[8], 16)),
-                                                                                          Char.ConvertFromUtf32(DefineConstants.CAT_FREQ_SET)
+                                                                                          Char.ConvertFromUtf32(CatConstants.CAT_FREQ_SET)
                                                                                         });
 
                     byte[] bytesOut = System.Text.Encoding.GetEncoding("ISO-8859-1").GetBytes(writeValue);
@@ -239,11 +239,11 @@ namespace Soltebex.DXCluster.Common
                         OpenSerialPort();
                     }
 
-                    var writeValue = string.Format("{0}{1}{2}{3}{4}", new object[] { Char.ConvertFromUtf32(Convert.ToInt32("0x" + DefineConstants.CAT_NULL_DATA, 16)),
-                                                                                          Char.ConvertFromUtf32(Convert.ToInt32("0x" + DefineConstants.CAT_NULL_DATA, 16)),
-                                                                                          Char.ConvertFromUtf32(Convert.ToInt32("0x" + DefineConstants.CAT_NULL_DATA, 16)),
-                                                                                          Char.ConvertFromUtf32(Convert.ToInt32("0x" + DefineConstants.CAT_NULL_DATA, 16)),
-                                                                                          Char.ConvertFromUtf32(DefineConstants.CAT_RX_FREQ_CMD)
+                    var writeValue = string.Format("{0}{1}{2}{3}{4}", new object[] { Char.ConvertFromUtf32(Convert.ToInt32("0x" + CatConstants.CAT_NULL_DATA, 16)),
+                                                                                          Char.ConvertFromUtf32(Convert.ToInt32("0x" + CatConstants.CAT_NULL_DATA, 16)),
+                                                                                          Char.ConvertFromUtf32(Convert.ToInt32("0x" + CatConstants.CAT_NULL_DATA, 16)),
+                                                                                          Char.ConvertFromUtf32(Convert.ToInt32("0x" + CatConstants.CAT_NULL_DATA, 16)),
+                                                                                          Char.ConvertFromUtf32(CatConstants.CAT_RX_FREQ_CMD)
                                                                                         });
 
                     byte[] bytesOut = System.Text.Encoding.GetEncoding("ISO-8859-1").GetBytes(writeValue);
@@ -272,7 +272,7 @@ namespace Soltebex.DXCluster.Common
             public ModeEnum Mode { get; set; }
         }
 
-        public static class DefineConstants
+        public static class CatConstants
         {
             public const int CAT_LOCK_ON     = 0x00;
             public const int CAT_LOCK_OFF    = 0x80;
@@ -333,15 +333,15 @@ namespace Soltebex.DXCluster.Common
         {
             switch (mode)
             {
-                case ModeEnum.LSB: char.ConvertFromUtf32(DefineConstants.CAT_MODE_LSB); break;
-                case ModeEnum.USB: char.ConvertFromUtf32(DefineConstants.CAT_MODE_USB); break;
-                case ModeEnum.CW:  char.ConvertFromUtf32(DefineConstants.CAT_MODE_CW);  break;
-                case ModeEnum.CWR: char.ConvertFromUtf32(DefineConstants.CAT_MODE_CWR); break;
-                case ModeEnum.AM:  char.ConvertFromUtf32(DefineConstants.CAT_MODE_AM);  break;
-                case ModeEnum.FM:  char.ConvertFromUtf32(DefineConstants.CAT_MODE_FM);  break;
-                case ModeEnum.DIG: char.ConvertFromUtf32(DefineConstants.CAT_MODE_DIG); break;
-                case ModeEnum.PKT: char.ConvertFromUtf32(DefineConstants.CAT_MODE_PKT); break;
-                case ModeEnum.FMN: char.ConvertFromUtf32(DefineConstants.CAT_MODE_FMN); break;
+                case ModeEnum.LSB: char.ConvertFromUtf32(CatConstants.CAT_MODE_LSB); break;
+                case ModeEnum.USB: char.ConvertFromUtf32(CatConstants.CAT_MODE_USB); break;
+                case ModeEnum.CW:  char.ConvertFromUtf32(CatConstants.CAT_MODE_CW);  break;
+                case ModeEnum.CWR: char.ConvertFromUtf32(CatConstants.CAT_MODE_CWR); break;
+                case ModeEnum.AM:  char.ConvertFromUtf32(CatConstants.CAT_MODE_AM);  break;
+                case ModeEnum.FM:  char.ConvertFromUtf32(CatConstants.CAT_MODE_FM);  break;
+                case ModeEnum.DIG: char.ConvertFromUtf32(CatConstants.CAT_MODE_DIG); break;
+                case ModeEnum.PKT: char.ConvertFromUtf32(CatConstants.CAT_MODE_PKT); break;
+                case ModeEnum.FMN: char.ConvertFromUtf32(CatConstants.CAT_MODE_FMN); break;
             }
         }
     }
